@@ -122,8 +122,8 @@ namespace OxyplotTest
             // Samples x from 0 to 10 in steps of 0.1, about 101 points; tan(x) jumps near its
             // poles and sinh or cosh reach about 11000 at x = 10.
             this.PlotModel.Series.Add(new FunctionSeries(funcHandle[randomNumber], 0, 10, 0.1, funcStr[randomNumber]));
-            // refreshData: true makes the view re-read the series points, not just redraw.
-            this.PlotModel.InvalidatePlot(refreshData: true);
+            // updateData: true makes the view re-read the series points, not just redraw.
+            this.PlotModel.InvalidatePlot(updateData: true);
         }
     }
 }
