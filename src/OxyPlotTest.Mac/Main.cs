@@ -53,8 +53,8 @@ namespace OxyPlotTest
 			// reads each item from ItemsSource through those fields. In the tracker text, index 2
 			// is formatted as a time and indices 3 to 6 as high, low, open and close.
 			var cs = new CandleStickSeries {
-                IncreasingFill = OxyColors.DarkGreen,
-                DecreasingFill = OxyColors.Red,
+                IncreasingColor = OxyColors.DarkGreen,
+                DecreasingColor = OxyColors.Red,
                 DataFieldX = "X",
                 DataFieldHigh = "High",
                 DataFieldLow = "Low",
@@ -68,7 +68,7 @@ namespace OxyPlotTest
 			plot.Model = model;
 
 			// Each bar is (x, high, low, open, close). Bars whose close is above the open get
-			// IncreasingFill and the rest get DecreasingFill, so with these values bars 1, 2 and 3
+			// IncreasingColor and the rest get DecreasingColor, so with these values bars 1, 2 and 3
 			// draw green and bars 4, 5 and 6 draw red.
 			bars.Add(new HighLowItem(DateTimeAxis.ToDouble(DateTime.Now), 10, 2, 5, 8));
 			bars.Add(new HighLowItem(DateTimeAxis.ToDouble(DateTime.Now.AddMinutes(1)), 15, 6, 8, 11));
@@ -99,9 +99,8 @@ namespace OxyPlotTest
 		[Action ("NewChartFromXibCommand:")]
 		void NewChartFromXibCommand (NSObject sender)
 		{
-			// The new window wraps this delegate's own native handle instead of creating a
-			// separate window object.
-			var nswin = new TestChartWindow(this.Handle);
+			// The window comes from the TestChartWindow xib, which its controller loads.
+			var nswin = new TestChartWindowController().Window;
             // The chart replaces the whole content view, so it fills the window rather than being
             // added as a subview.
             nswin.ContentView = AddNewChart();
@@ -144,8 +143,8 @@ namespace OxyPlotTest
             model.Axes.Add(new LinearAxis{ Position = AxisPosition.Left, MajorGridlineStyle = LineStyle.Dot, MinorGridlineStyle = LineStyle.Dot });
 
             var cs = new CandleStickSeries {
-                IncreasingFill = OxyColors.DarkGreen,
-                DecreasingFill = OxyColors.Red,
+                IncreasingColor = OxyColors.DarkGreen,
+                DecreasingColor = OxyColors.Red,
                 DataFieldX = "X",
                 DataFieldHigh = "High",
                 DataFieldLow = "Low",
