@@ -47,10 +47,11 @@ namespace AppKit
         {
             var elements = roots.SelectMany(r => r.DescendantsAndSelf()).ToList();
             var objects = new Dictionary<string, NSObject>();
+            var registered = Registered();
             foreach (var e in elements)
             {
                 var id = (string)e.Attribute("id");
-                var type = id == null ? null : ClassOf(e);
+                var type = id == null ? null : ClassOf(e, registered);
                 if (type != null)
                     objects[id] = e.Name.LocalName == "application" || id == "-2" ? owner : Create(type);
             }
@@ -97,18 +98,25 @@ namespace AppKit
         }
 
         // The class registered under the customClass, else the AppKit class the element names.
-        static Type ClassOf(XElement e)
+        static Type ClassOf(XElement e, Dictionary<string, Type> registered)
         {
             var name = (string)e.Attribute("customClass") ?? e.Name.LocalName switch
             {
                 "customView" => "NSView",
                 var n => "NS" + char.ToUpper(n[0]) + n.Substring(1),
             };
+            return registered.GetValueOrDefault(name);
+        }
+
+        // The classes registered with [Register] in this library and the assemblies that use it.
+        static Dictionary<string, Type> Registered()
+        {
             var stand = typeof(NSObject).Assembly;
             return AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => a == stand || a.GetReferencedAssemblies().Any(r => r.Name == stand.GetName().Name))
                 .SelectMany(a => a.GetTypes())
-                .FirstOrDefault(t => t.GetCustomAttribute<RegisterAttribute>(false)?.Name == name);
+                .Where(t => t.GetCustomAttribute<RegisterAttribute>(false) != null)
+                .ToDictionary(t => t.GetCustomAttribute<RegisterAttribute>(false).Name);
         }
 
         // Through the (NSCoder) constructor, else the (IntPtr) one, else the parameterless one.
