@@ -66,7 +66,12 @@ namespace OxyPlotTest
                     // 123.45 → 3.45; y via *50 % 9 stays in [0,9), inside both axes.
                     double x = rd.NextDouble() * 1000 % 10;
                     double y = rd.NextDouble() * 50 % 9;
-                    lineSerial.Points.Add(new DataPoint(x, y));
+                    // The view updates and renders the model under its SyncRoot, so the point is
+                    // added under the same lock.
+                    lock (SimplePlotModel.SyncRoot)
+                    {
+                        lineSerial.Points.Add(new DataPoint(x, y));
+                    }
                     // Passing true makes the model refresh its data from the series, so the new
                     // point appears on the next redraw.
                     SimplePlotModel.InvalidatePlot(true);

@@ -56,6 +56,14 @@ namespace OxyPlotTest.Tests
                 Assert.InRange(line.Points[i].X, 0, 10 - 1e-9);
                 Assert.InRange(line.Points[i].Y, 0, 9 - 1e-9);
             }
+
+            // A view renders the model under its SyncRoot: no point is added while it is held.
+            lock (model.SyncRoot)
+            {
+                count = line.Points.Count;
+                Thread.Sleep(1200);
+                Assert.Equal(count, line.Points.Count);
+            }
         }
     }
 }
