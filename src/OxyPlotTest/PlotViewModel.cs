@@ -58,7 +58,7 @@ namespace OxyPlotTest
             Random rd = new Random();
             // The loop never exits and holds no cancellation token, so this task runs for the life
             // of the process; points are added off the UI thread.
-            var job = Task.Factory.StartNew(() =>
+            Task.Factory.StartNew(() =>
             {
                 while (true)
                 {
