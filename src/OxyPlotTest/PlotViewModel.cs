@@ -18,11 +18,11 @@ namespace OxyPlotTest
         {
             SimplePlotModel = new PlotModel();
 
-            LineSeries lineSerial = new LineSeries { Title = "直线实例" };
-            lineSerial.Points.Add(new DataPoint(0, 0));
-            lineSerial.Points.Add(new DataPoint(10, 10));
+            LineSeries lineSeries = new LineSeries { Title = "直线实例" };
+            lineSeries.Points.Add(new DataPoint(0, 0));
+            lineSeries.Points.Add(new DataPoint(10, 10));
 
-            SimplePlotModel.Series.Add(lineSerial);
+            SimplePlotModel.Series.Add(lineSeries);
 
             // Sampled from 0 to 10 in steps of 0.1.
             FunctionSeries function = new FunctionSeries(x => Math.Sin(x), 0, 10, 0.1, "y=sin(x)");
@@ -70,7 +70,7 @@ namespace OxyPlotTest
                     // added under the same lock.
                     lock (SimplePlotModel.SyncRoot)
                     {
-                        lineSerial.Points.Add(new DataPoint(x, y));
+                        lineSeries.Points.Add(new DataPoint(x, y));
                     }
                     // Passing true makes the model refresh its data from the series, so the new
                     // point appears on the next redraw.
