@@ -179,7 +179,7 @@ namespace OxyPlotTest
         NSView ViewCtrl { get; set; }
 
         [Action("AddNewChartCommand:")]
-        void AddNewChartCommand(NSObject sender1)
+        void AddNewChartCommand(NSObject sender)
         {
             AddNewChart();
         }
